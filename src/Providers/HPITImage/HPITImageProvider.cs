@@ -74,16 +74,16 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.HPITImage
                 hpImage.InstallTag = installTagValue;
                 // This finds a date-time anywhere inside the tag. The optional suffix allows AM/PM
                 // written with dots, such as "A.M.", which ParseDateTime strips to "AM".
-                Regex regexInstaltag = new Regex(@"\d{1,2}/\d{1,2}/\d{4} \d{1,2}:\d{2}:\d{2}( [AaPpMm\.]{2,4})?");
+                Regex regexInstallTag = new Regex(@"\d{1,2}/\d{1,2}/\d{4} \d{1,2}:\d{2}:\d{2}( [AaPpMm\.]{2,4})?");
                 try
                 {
-                    Match matchInstalltag = regexInstaltag.Match(installTagValue);
-                    if (matchInstalltag.Success)
+                    Match matchInstallTag = regexInstallTag.Match(installTagValue);
+                    if (matchInstallTag.Success)
                     {
                         // Text can match the pattern and still fit no format, for example
                         // "13/25/2020 10:00:00". That throws, InstallDateTime stays null, and the
                         // release date is still read.
-                        hpImage.InstallDateTime = ParseDateTime(matchInstalltag.Value, DATE_FORMATS_INSTALL_DATETIME);
+                        hpImage.InstallDateTime = ParseDateTime(matchInstallTag.Value, DATE_FORMATS_INSTALL_DATETIME);
                     }
                 }
                 catch (Exception e)
