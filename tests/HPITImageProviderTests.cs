@@ -138,7 +138,7 @@ namespace IXVEVO.TouchpointAnalyticsClient.Tests
 
         private class BrokenRegistryProvider : HPITImageProvider
         {
-            protected override string ReadRegistryValue(string keyName, string detectedSubkey)
+            protected override string ReadRegistryValue(string valueName, string detectedSubkey)
             {
                 throw new InvalidOperationException("broken");
             }

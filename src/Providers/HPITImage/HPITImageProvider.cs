@@ -125,9 +125,9 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.HPITImage
         /// <summary>
         /// This is virtual, so a subclass can supply values without reading the registry.
         /// </summary>
-        protected virtual string ReadRegistryValue(string keyName, string detectedSubkey)
+        protected virtual string ReadRegistryValue(string valueName, string detectedSubkey)
         {
-            return RegistryUtils.ReadValue(REGISTRY_ROOTKEY, detectedSubkey, keyName);
+            return RegistryUtils.ReadValue(REGISTRY_ROOTKEY, detectedSubkey, valueName);
         }
     }
 }
